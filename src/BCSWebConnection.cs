@@ -86,17 +86,18 @@ namespace BCSNet.Core
                             throw new DoesNotExistException();
                         }
 
-                        // A reply that is not a JSON object makes JObject.Parse throw, so a
-                        // top-level array cannot come back through this method.
-                        return this.Parse(responseFromServer);
+                        // A reply that is a JSON array, such as /api/temp's readings, comes back
+                        // as the one property of a JObject, named after the command.
+                        return this.Parse(command, responseFromServer);
                     }
                 }
             }
         }
 
-        private JObject Parse(string responseFromServer)
+        private JObject Parse(string command, string responseFromServer)
         {
-            return JObject.Parse(responseFromServer);
+            JToken reply = JToken.Parse(responseFromServer);
+            return reply as JObject ?? new JObject(new JProperty(command, reply));
         }
     }
 }

@@ -37,7 +37,8 @@ namespace BCSNet.Core
 
     /// <summary>
     /// The single transport used by every command; a test double can stand in for the HTTP
-    /// connection here.
+    /// connection here. A reply that is a JSON array is returned as a JObject holding it under the
+    /// command's name, e.g. {"temp": [680, 702]}.
     /// </summary>
     public interface IBCSConnection 
     {

@@ -8,12 +8,12 @@ namespace BCSNet.Core
         protected override string Command { get { return "temp"; } }
 
         /// <summary>
-        /// The connection only returns a JObject, so this reads the reply through ToObject as an
-        /// int array.
+        /// The connection returns the device's array of readings, one per probe in probe order, as
+        /// the reply object's "temp" property.
         /// </summary>
         protected override int[] ParseResponse(JObject response)
         {
-            return response.ToObject<int[]>();
+            return response[this.Command].ToObject<int[]>();
         }
     }
 }

@@ -36,6 +36,16 @@ namespace BCSNet.Tests
         }
 
         [Fact]
+        public void ReadsAllTemperaturesInProbeOrder()
+        {
+            int port;
+            using (Start(out port, null, null, Probe("HLT", 680, 1680), Probe("Mash Tun", 702, 1520), Probe("Boil Kettle", 1523, 2120)))
+            {
+                Assert.Equal(new[] { 680, 702, 1523 }, new BCSWrapper(new BCSWebConnection("localhost", null, null, port)).GetCurrentTemperatures());
+            }
+        }
+
+        [Fact]
         public void ReadsAProbe()
         {
             int port;
@@ -98,6 +108,32 @@ namespace BCSNet.Tests
             }
 
             Assert.Throws<ArgumentNullException>(() => new BCSWebConnection(string.Empty, null, null));
+        }
+
+        [Fact]
+        public void RunsOnACallersOwnConnection()
+        {
+            OwnConnection connection = new OwnConnection();
+            BCSWrapper wrapper = new BCSWrapper(connection);
+
+            Assert.Equal(new[] { 650, 655 }, wrapper.GetCurrentTemperatures());
+            Assert.Equal("temp GET  ", connection.Sent);
+            Assert.Equal(1700, wrapper.SetTemperatureProbe(2, new TemperatureProbe { name = "HLT", setpoint = 1700 }).setpoint);
+            Assert.Equal("temp POST 2 HLT", connection.Sent);
+        }
+
+        /// <summary>
+        /// A caller's connection: it answers each command from memory and keeps what it was sent.
+        /// </summary>
+        private class OwnConnection : IBCSConnection
+        {
+            public string Sent { get; private set; }
+
+            public JObject SendMessage(string command, string requestMethod, int? index, JObject parameter)
+            {
+                this.Sent = command + " " + requestMethod + " " + index + " " + (parameter == null ? null : parameter["name"]);
+                return parameter ?? JObject.Parse("{ \"temp\": [650, 655] }");
+            }
         }
     }
 }

@@ -79,9 +79,9 @@ namespace BCSNet.Core
                             throw new NoResponseException();
                         }
 
-                        // Any reply text containing "404" anywhere, not only a status code, is
-                        // reported as a missing resource.
-                        if (responseFromServer.Contains("404"))
+                        // The device tells of a missing resource by a reply text that starts with
+                        // "404" ("404 Not Found"); a JSON object or array never does, whatever it holds.
+                        if (responseFromServer.StartsWith("404", StringComparison.Ordinal))
                         {
                             throw new DoesNotExistException();
                         }

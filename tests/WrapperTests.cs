@@ -99,12 +99,19 @@ namespace BCSNet.Tests
         }
 
         [Fact]
-        public void RefusesAMissingProbeAndAnEmptyAddress()
+        public void RefusesAMissingProbeAndAnEmptyAddressButReadsDataHolding404()
         {
             int port;
             using (Start(out port, null, null, Probe("HLT", 680, 1680)))
             {
                 Assert.Throws<DoesNotExistException>(() => new BCSWrapper(new BCSWebConnection("localhost", null, null, port)).GetTemperatureProbe(1));
+            }
+
+            using (Start(out port, null, null, Probe("Fermenter 404", 1404, 1404)))
+            {
+                TemperatureProbe probe = new BCSWrapper(new BCSWebConnection("localhost", null, null, port)).GetTemperatureProbe(0);
+                Assert.Equal(1404, probe.temp);
+                Assert.Equal(1404, probe.setpoint);
             }
 
             Assert.Throws<ArgumentNullException>(() => new BCSWebConnection(string.Empty, null, null));

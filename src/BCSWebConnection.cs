@@ -79,8 +79,8 @@ namespace BCSNet.Core
                             throw new NoResponseException();
                         }
 
-                        // The device tells of a missing resource by a reply text that starts with
-                        // "404" ("404 Not Found"); a JSON object or array never does, whatever it holds.
+                        // The device tells of a missing resource by a reply text that starts
+                        // with "404" ("404 Not Found"); a JSON object or array never does.
                         if (responseFromServer.StartsWith("404", StringComparison.Ordinal))
                         {
                             throw new DoesNotExistException();

@@ -27,15 +27,13 @@ namespace BCSNet.Core
         /// </summary>
         internal JObject ToJObject()
         {
-            JObject result = new JObject(
+            return new JObject(
                 new JProperty("name", this.name),
                 new JProperty("temp", this.temp),
                 new JProperty("setpoint", this.setpoint),
                 new JProperty("resistance", this.resistance),
                 new JProperty("enabled", this.enabled),
                 new JProperty("coefficients", this.coefficients));
-
-            return result;
         }
     }
 
